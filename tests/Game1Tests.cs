@@ -38,6 +38,7 @@ namespace gatto3.Tests
         {
             var game = new Game1();
             typeof(Game1).GetField("random", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game, new Random(3));
+            // One Update a RunOneFrame, however long the test takes between frames.
             game.IsFixedTimeStep = false;
             Assert.False(Frame(game));
             return game;
