@@ -211,7 +211,7 @@ namespace gatto3
             //Se il gatto tocca il cane esce dal gioco
             if (collisione(gatto, cane)) Exit();
             // Stays true only when no mouse is alive, and then the game ends after this update.
-            bool tutti_vivi = true;
+            bool tutti_presi = true;
             //Se il topo è vivo lo fa spostare nello schermo, facendolo ricomparire dal lato opposto quando raggiunge i bordi
             for (int i = 0; i < 30; i++)
                 if (topi[i].vivo)
@@ -219,7 +219,7 @@ namespace gatto3
                     topi[i].posizione.X += (float)(Math.Cos(topi[i].direzione) * topi[i].velocità);
                     topi[i].posizione.Y += (float)(Math.Sin(topi[i].direzione) * topi[i].velocità);
                     inSchermo(topi[i]);
-                    tutti_vivi = false;
+                    tutti_presi = false;
                 }
             //Permette al cane di spostarsi nello schermo
             cane.posizione.X += (float)(Math.Cos(cane.direzione) * cane.velocità);
@@ -229,7 +229,7 @@ namespace gatto3
 
 
 
-            if (tutti_vivi) Exit();
+            if (tutti_presi) Exit();
 
             tastiera2 = tastiera;
 
