@@ -118,15 +118,15 @@ namespace gatto3
 
         public bool inSchermo(oggetto forma)
         {
-            bool visibile = false;
+            bool fuoriSchermo = false;
             // Wraps to the opposite edge. The result reports whether a wrap happened, and callers
             // ignore it.
-            if (forma.posizione.X < 0) { forma.posizione.X = graphics.PreferredBackBufferWidth; visibile = true; }
-            if (forma.posizione.X > graphics.PreferredBackBufferWidth) { forma.posizione.X = 0; visibile = true; }
-            if (forma.posizione.Y < 0) { forma.posizione.Y = graphics.PreferredBackBufferHeight; visibile = true; }
-            if (forma.posizione.Y > graphics.PreferredBackBufferHeight) { forma.posizione.Y = 0; visibile = true; }
+            if (forma.posizione.X < 0) { forma.posizione.X = graphics.PreferredBackBufferWidth; fuoriSchermo = true; }
+            if (forma.posizione.X > graphics.PreferredBackBufferWidth) { forma.posizione.X = 0; fuoriSchermo = true; }
+            if (forma.posizione.Y < 0) { forma.posizione.Y = graphics.PreferredBackBufferHeight; fuoriSchermo = true; }
+            if (forma.posizione.Y > graphics.PreferredBackBufferHeight) { forma.posizione.Y = 0; fuoriSchermo = true; }
 
-            return visibile;
+            return fuoriSchermo;
         }
 
         /// <summary>
