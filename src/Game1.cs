@@ -23,7 +23,7 @@ namespace gatto3
         oggetto cane = new oggetto();
         Random random = new Random();
         KeyboardState tastiera = new KeyboardState();
-        KeyboardState tastiera2 = new KeyboardState();
+        KeyboardState tastieraPrecedente = new KeyboardState();
         int Punti = 0;
 
         public Game1()
@@ -231,7 +231,7 @@ namespace gatto3
 
             if (tutti_presi) Exit();
 
-            tastiera2 = tastiera;
+            tastieraPrecedente = tastiera;
 
             base.Update(gameTime);
         }
