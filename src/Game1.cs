@@ -68,7 +68,7 @@ namespace gatto3
             gatto.origine = new Vector2(gatto.texture.Width / 2, gatto.texture.Height / 2);
             gatto.colore = Color.White;
 
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < topi.Length; i++)
             {
                 topi[i] = new oggetto();
                 topi[i].texture = Content.Load<Texture2D>("Topo");
@@ -195,7 +195,7 @@ namespace gatto3
             gatto.velocità *= 0.97f;
             // Caught mice keep their last position, so the vivo test is what stops a second point
             // from the same mouse.
-            for(int i=0;i<30;i++)
+            for(int i=0;i<topi.Length;i++)
             {
             //Tramite la funzione collisione e se le due forme si toccano il topo viene distrutto e si ottiene un punto
                 if((collisione(topi[i],gatto))&&(topi[i].vivo))
@@ -213,7 +213,7 @@ namespace gatto3
             // Stays true only when no mouse is alive, and then the game ends after this update.
             bool tutti_presi = true;
             //Se il topo è vivo lo fa spostare nello schermo, facendolo ricomparire dal lato opposto quando raggiunge i bordi
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < topi.Length; i++)
                 if (topi[i].vivo)
                 {
                     topi[i].posizione.X += (float)(Math.Cos(topi[i].direzione) * topi[i].velocità);
@@ -248,7 +248,7 @@ namespace gatto3
             spriteBatch.Begin();
             disegnatore(sfondo);
             spriteBatch.DrawString(Fontana, "Punteggio: " + Punti.ToString(), new Vector2(50, 70), Color.White);
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < topi.Length; i++)
                 if (topi[i].vivo)
                 {
                     disegnatore(topi[i]);
