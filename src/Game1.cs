@@ -60,7 +60,7 @@ namespace gatto3
             spriteBatch = new SpriteBatch(GraphicsDevice);
             Fontana = Content.Load<SpriteFont>("Fontana");
             sfondo.texture = Content.Load<Texture2D>("Tappeto");
-            sfondo.posizione = new Vector2(0, 0);
+            sfondo.posizione = Vector2.Zero;
             gatto.texture = Content.Load<Texture2D>("Gatto");
             gatto.posizione = new Vector2(100, 500);
             // Centre of the texture, where integer division drops half a pixel on odd sizes.
