@@ -10,7 +10,7 @@ using Microsoft.Xna.Framework.Media;
 namespace gatto3
 {
     /// <summary>
-    /// This is the main type for your game..
+    /// This is the main type for your game.
     /// </summary>
     public class Game1 : Microsoft.Xna.Framework.Game
     {
